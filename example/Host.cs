@@ -63,10 +63,11 @@ public sealed class Host
     /// <summary>Holds the first mic key while the words are heard, then lets go.</summary>
     public void say(string words)
     {
-        Input.Press(Scene.micKey);
+        KeyCode micKey = scene.voice.micKeys[0];
+        Input.Press(micKey);
         runFor(0.5f);
         DictationRecognizer.Hear(words);
-        Input.Release(Scene.micKey);
+        Input.Release(micKey);
         runFor(0.5f);
     }
 

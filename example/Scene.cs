@@ -192,7 +192,7 @@ public sealed class Scene
     }
 
     /// <summary>A word asset is named by its meaning; its message is what is spoken.</summary>
-    static AlienLanguageWord word(string meaning, string message)
+    public static AlienLanguageWord word(string meaning, string message)
     {
         AlienLanguageWord w = ScriptableObject.CreateInstance<AlienLanguageWord>();
         w.name = meaning;

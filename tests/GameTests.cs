@@ -74,6 +74,7 @@ public class GameTests
         Assert.False(scene.game.canPerformAction());
         host.runFor(0.2f);
         Assert.True(scene.game.canPerformAction());
+        Assert.Equal(-1, index("spawned Apple"));
         Assert.Equal(-1, index("spawned Gramophone"));
 
         host.say("show apple");
@@ -207,8 +208,8 @@ public class GameTests
         Assert.Equal(0.2f + 0.5f, actor.sayAlienMessage(ActionCharacter.Mood.Happy, "1", string.Empty, true, false), 3);
         // Sad has no clips and 42 is no mood: both use Neutral, whose 0.25 s clips lack an 8.
         float neutral = 0.5f + 0.75f + 0.5f + 0.75f;
-        Assert.Equal(neutral, actor.sayAlienMessage(ActionCharacter.Mood.Sad, "8a1 2", string.Empty, true, false), 3);
-        Assert.Equal(neutral, actor.sayAlienMessage((ActionCharacter.Mood)42, "8a1 2", string.Empty, true, false), 3);
+        Assert.Equal(neutral, actor.sayAlienMessage(ActionCharacter.Mood.Sad, "8ab1 2", string.Empty, true, false), 3);
+        Assert.Equal(neutral, actor.sayAlienMessage((ActionCharacter.Mood)42, "8ab1 2", string.Empty, true, false), 3);
         host.wait();
         Assert.Equal(2, count("Subtitle: 81 2"));
         Assert.Equal(3, count("Player plays 1"));

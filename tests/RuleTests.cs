@@ -25,14 +25,6 @@ public class RuleTests
         return a;
     }
 
-    static AlienLanguageWord word(string name, string message)
-    {
-        AlienLanguageWord w = ScriptableObject.CreateInstance<AlienLanguageWord>();
-        w.name = name;
-        w.message = message;
-        return w;
-    }
-
     [Fact]
     public void NumberFieldTakesDigitsAndSingleSpacesOnly()
     {
@@ -53,7 +45,7 @@ public class RuleTests
     [Fact]
     public void WordsJoinWithSingleSpaces()
     {
-        AlienLanguageWord[] words = { word("apple", "12"), word("pie", "3") };
+        AlienLanguageWord[] words = { Scene.word("apple", "12"), Scene.word("pie", "3") };
         Assert.Equal("12 3", AlienLanguageWord.getMessage(words));
         Assert.Equal("apple pie", AlienLanguageWord.getNonTranslatedMessage(words));
         Assert.Equal(string.Empty, AlienLanguageWord.getMessage(new AlienLanguageWord[0]));
