@@ -165,8 +165,10 @@ namespace UnityEngine
 
         internal static void clear()
         {
-            beginFrame();
-            beginFrame();
+            down.Clear();
+            up.Clear();
+            nextDown.Clear();
+            nextUp.Clear();
         }
     }
 }
