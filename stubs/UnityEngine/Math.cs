@@ -29,8 +29,6 @@ namespace UnityEngine
 
         public static float Dot(Vector3 a, Vector3 b) => Num.Vector3.Dot(a.num, b.num);
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => from(Num.Vector3.Lerp(a.num, b.num, Mathf.Clamp01(t)));
-
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00}, {2:0.00})", x, y, z);
     }
 
     public struct Quaternion

@@ -139,7 +139,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Space
     }
 

@@ -7,10 +7,7 @@ namespace UnityEngine.Windows.Speech
 {
     public enum ConfidenceLevel
     {
-        High,
-        Medium,
-        Low,
-        Rejected
+        Low
     }
 
     public static class PhraseRecognitionSystem
