@@ -20,8 +20,6 @@ public sealed class Scene
     public readonly ActionPreview previewPrefab;
     public readonly Text alienLog;
     public readonly Text cheatsText;
-    public readonly InteractionAction apple, music, fortyTwo, cheats, credits;
-    public readonly InteractionResponse notUnderstood;
 
     public Scene()
     {
@@ -57,13 +55,14 @@ public sealed class Scene
         CharacterActionPackage read = package(Mood.Neutral, "Read", 0), wave = package(Mood.Neutral, "Wave", 0.5f);
         CharacterActionPackage happy = package(Mood.Happy, "Nod", 0.5f), puzzled = package(Mood.Confused, "Shrug", 0.5f);
         AlienLanguageWord yes = word("yes", "31");
+        InteractionAction apple, music, cheats, credits;
 
         scenario = add<Scenario>("Scenario");
         scenario.responseList = new[]
         {
             pair(apple = action(Type.ShowObject, "apple", blank, say(show, word("apple", "12"))), say(happy, yes)),
             pair(music = action(Type.PlayAudio, "music", blank, say(play, word("music", "345"))), say(happy, word("joy", "52")), say(happy, yes)),
-            pair(fortyTwo = action(Type.ReadText, "42", blank, say(read, word("forty-two", "42"))), say(read, word("number", "70"))),
+            pair(action(Type.ReadText, "42", blank, say(read, word("forty-two", "42"))), say(read, word("number", "70"))),
             pair(cheats = action(Type.Cheats, "cheats", blank, say(wave, word("secret", "67"))), say(happy, word("friend", "35"))),
             pair(credits = action(Type.Cheats, "credits", null, say(wave, word("thanks", "80"))), say(happy, word("goodbye", "21"))),
         };
@@ -110,7 +109,7 @@ public sealed class Scene
         fieldArgument.synonyms = new[] { synonym("4 2", "42") };
 
         PlayerVoiceArgActionReadThisNotUnderstand readThis = ScriptableObject.CreateInstance<PlayerVoiceArgActionReadThisNotUnderstand>();
-        readThis.response = notUnderstood = response(say(puzzled, word("not", "06"), word("understood", "77")));
+        readThis.response = response(say(puzzled, word("not", "06"), word("understood", "77")));
         readThis.actionPackage = read;
         readThis.splitChars = new[] { ' ' };
 
