@@ -17,6 +17,7 @@ public class ActionPreviewHandler : MonoBehaviour {
     public float titleAxisOffset = 0;
     
     List<ActionPreview> currentActions = new List<ActionPreview>();
+    PlayRandomAudioClip clip;
 
     /// <summary>
     /// Rebuilds every preview. Actions without a displayImage are skipped and take no point.
@@ -29,9 +30,9 @@ public class ActionPreviewHandler : MonoBehaviour {
         Vector3 axisFwd = titleAxis != null ? titleAxis.forward : Vector3.forward;
         float axisMax = float.NegativeInfinity;
 
-        // One audio player is shared by all previews in this batch and is not destroyed by
-        // clear().
-        PlayRandomAudioClip clip = Instantiate(actionPrefabAudio);
+        // One audio player, made on the first batch, is shared by all previews and is not
+        // destroyed by clear().
+        if (clip == null) { clip = Instantiate(actionPrefabAudio); }
 
         for (int i = 0; i < actions.Length; ++i)
         {
@@ -65,6 +66,7 @@ public class ActionPreviewHandler : MonoBehaviour {
                 // Moves the title along axisFwd only, to axisMax plus titleAxisOffset; its offsets
                 // on the other axes stay the same.
                 title.position = titleAxis.position + (axisMax - currentAxisPos + titleAxisOffset) * axisFwd;
+                title.gameObject.SetActive(true);
             }
             else
             {

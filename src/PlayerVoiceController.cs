@@ -214,6 +214,7 @@ public class PlayerVoiceController : MonoBehaviour
         if (recognizer != null)
         {
             recognizer.Stop();
+            recognizer.Dispose();
         }
     }
 

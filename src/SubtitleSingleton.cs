@@ -33,7 +33,10 @@ public class SubtitleSingleton : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_instance = null;
+		if( _instance == this )
+		{
+			_instance = null;
+		}
 	}
 
 	public void clearRememberedText()

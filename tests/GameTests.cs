@@ -147,6 +147,11 @@ public class GameTests
         Assert.Equal(1, count("PreviewSound(Clone) plays lift"));
         Assert.Contains("raised: none,", host.run("leave 0"));
         Assert.Equal(1, count("PreviewSound(Clone) plays lift"));
+
+        scene.previewHandler.setupActionPreview(new Scenario.ActionResponsePair[0]);
+        Assert.False(scene.previewHandler.title.gameObject.activeSelf);
+        scene.previewHandler.setupActionPreview(scene.scenario.responseList);
+        Assert.True(scene.previewHandler.title.gameObject.activeSelf);
     }
 
     [Fact]

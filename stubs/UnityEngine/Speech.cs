@@ -38,6 +38,14 @@ namespace UnityEngine.Windows.Speech
 
         public void Stop() => started.Remove(this);
 
+        /// <summary>Lets go of the handlers; a disposed recognizer hears nothing.</summary>
+        public void Dispose()
+        {
+            Stop();
+            DictationHypothesis = null;
+            DictationResult = null;
+        }
+
         /// <summary>Every started recognizer hears the text: a hypothesis first, then the result.</summary>
         public static void Hear(string text)
         {
