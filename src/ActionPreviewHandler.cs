@@ -17,7 +17,7 @@ public class ActionPreviewHandler : MonoBehaviour {
     public float titleAxisOffset = 0;
     
     List<ActionPreview> currentActions = new List<ActionPreview>();
-    PlayRandomAudioClip clip;
+    PlayRandomAudioClip audioPlayer;
 
     /// <summary>
     /// Rebuilds every preview. Actions without a displayImage are skipped and take no point.
@@ -32,7 +32,7 @@ public class ActionPreviewHandler : MonoBehaviour {
 
         // One audio player, made on the first batch, is shared by all previews and is not
         // destroyed by clear().
-        if (clip == null) { clip = Instantiate(actionPrefabAudio); }
+        if (audioPlayer == null) { audioPlayer = Instantiate(actionPrefabAudio); }
 
         for (int i = 0; i < actions.Length; ++i)
         {
@@ -41,7 +41,7 @@ public class ActionPreviewHandler : MonoBehaviour {
 
             ActionPreview instance = Instantiate(actionPrefab);
             instance.setupDisplay(action.actionName, action.displayImage);
-            instance.audioPlayer = clip;
+            instance.audioPlayer = audioPlayer;
             // Once the points run out, later previews stack on the last point.
             Transform point = points[Mathf.Clamp(currentPointIndex++, 0, points.Length - 1)];
             Vector3 pointPos = point.position;
